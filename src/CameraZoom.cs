@@ -56,8 +56,8 @@ public class CameraZoom : MonoBehaviour
 			}
 			else
 			{
-				// prev_frame_distance is set only when the pinch starts, so each frame adds the
-				// whole change since then again.
+				// Each frame adds only the change since the previous frame, so resting fingers
+				// stop the zoom.
 				float	curr_distance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
 				float	distance_to_change;
 				// Spreading fingers shrinks zoom_value: 250 pixels apart gives -0.1; the result is
@@ -65,6 +65,7 @@ public class CameraZoom : MonoBehaviour
 				distance_to_change = (prev_frame_distance - curr_distance) / 2500;
 				if(distance_to_change != 0)
 					zoom_value = Mathf.Clamp(zoom_value + distance_to_change, 0, 1);
+				prev_frame_distance = curr_distance;
 			}
 		}
 		else

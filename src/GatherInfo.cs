@@ -39,7 +39,7 @@ public class GatherInfo
 		// Returns multipler only when the equipped gather type matches this object's type; none
 		// never matches, so bare hands always deal the base damage, e.g. 10 * 3 = 30 for a
 		// matching tool.
-		if(gt == type && gt != GatherType.none)
+		if(gt == type && gt != GatherType.NONE)
 			return multipler;
 
 		return 1;

@@ -61,10 +61,9 @@ public class PlayerFrame : MonoBehaviour
             return;
 
         // Clamped to the current threshold, e.g. from 0 with threshold 100, adding 150 gives xp
-        // 100 and next_xp 50.
+        // 100 and next_xp 50; what passes the threshold carries over to the next level.
+        int next_xp = xp + add_xp - CurrentLvlXPTrashold;
         xp = Mathf.Clamp(xp + add_xp, 0, CurrentLvlXPTrashold);
-
-        int next_xp = add_xp - xp;
 
 
         if (xp < CurrentLvlXPTrashold)
@@ -78,12 +77,14 @@ public class PlayerFrame : MonoBehaviour
             if (OnLevelUp != null)
                 OnLevelUp(lvl + 1);
 
+            SetLvl(lvl + 1);
+            // The level past the table's end is the top level, as in Init.
             if (xp_to_lvl.Length < lvl)
             {
                 MaxLevel();
                 return;
             }
-            SetLvl(lvl + 1);
+            xp = 0;
             AddXP(next_xp);
         }
     }

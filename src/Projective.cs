@@ -52,15 +52,11 @@ public class Projective : MonoBehaviour
         // speed * deltaTime, not the five-times step used for movement.
         if (Vector3.Distance(transform.position, target) > speed * Time.deltaTime)
             return;
-        // Both this check and the one above must pass, so this cleanup only runs when target is
-        // within speed * deltaTime and also more than 200 units away.
-        if (Vector3.Distance(transform.position, target) > 200f)
-        {
-            inited = false;
-            gameObject.SetActive(false);
-            GameObject w = parent == null ? gameObject : parent.gameObject;
-            Destroy(w, 3f);
-        }
+        // Reaching the point without a hit ends the flight the same way a hit does.
+        inited = false;
+        gameObject.SetActive(false);
+        GameObject w = parent == null ? gameObject : parent.gameObject;
+        Destroy(w, 3f);
     }
 
     // Попутно ищем врагов

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// Values count up from None = 0. Unity serializes enums as numbers, so reordering changes what
@@ -69,7 +70,7 @@ public enum Layers
 namespace Tutorial {
     public enum TutorType
     {
-        Pick, Craft, Eqip, Gather, Build, Consume, Kill, Sleep
+        Inspect, Craft, Eqip, Gather, Build, Consume, Kill, Sleep
     }
 }
 

@@ -26,8 +26,8 @@ namespace Tutorial
         public void Init()
         {
             messager.Init();
-            // Decremented here because NextState increments it first, so the tutorial begins at
-            // the stored index.
+            // Decremented here because NextStateWithMessage increments it first, so the tutorial
+            // begins at the stored index with its message shown.
             current_state--;
             foreach (TutorialState state in states)
             {
@@ -45,7 +45,7 @@ namespace Tutorial
                     });
                 };
             }
-            NextState();
+            NextStateWithMessage();
         }
 
         [ContextMenu("next")]

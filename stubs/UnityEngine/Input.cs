@@ -1,0 +1,39 @@
+// Stand-in for UnityEngine's touch and mouse input (Input, Touch, TouchPhase): no devices, the host
+// program sets Input.touches and Input.mousePosition to press fingers and move the pointer.
+namespace UnityEngine
+{
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended,
+        Canceled,
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        private static Touch[] current = new Touch[0];
+
+        // Set by the host; null means no fingers down.
+        public static Touch[] touches
+        {
+            get => current;
+            set => current = value ?? new Touch[0];
+        }
+
+        public static int touchCount => current.Length;
+
+        public static Touch GetTouch(int index) => current[index];
+
+        public static Vector3 mousePosition { get; set; }
+    }
+}
