@@ -236,7 +236,7 @@ namespace UnityEngine
             }
             else
             {
-                asset = (Object)Activator.CreateInstance(type, true);
+                asset = type == typeof(Material) ? new Material(Shader.Find("Standard")) : (Object)Activator.CreateInstance(type, true);
                 asset.name = Path.GetFileName(path);
             }
             cache[key] = asset;
