@@ -149,7 +149,7 @@ public class GameScene
         bp.action_button2 = ActionButton("Action2", bp.transform, () => s.backpack.DoAction2());
         bp.gameObject.SetActive(false);
         Button("BackpackButton", ui, () => s.backpack.OpenOrClose());
-        Go("StartItems", r).AddComponent<StartItemsInBackPack>().start_items_ids = new[] { 1, 1, 1, 2, 3, 3 };
+        Go("StartItems", r).AddComponent<StartItemsInBackPack>().start_items_ids = new[] { 2, 3, 3 };
 
         var lw = s.loot = main.loot_window = Ui<LootableContainer>("Loot", ui);
         lw.max_size = 6;

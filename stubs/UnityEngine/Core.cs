@@ -200,6 +200,9 @@ namespace UnityEngine
                 }
                 return _transform;
             }
+            foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(required.type) == null)
+                    AddComponent(required.type);
             Component c = AttachNew(type);
             if (!IsAsset && activeInHierarchy && c is MonoBehaviour m)
                 Engine.Awaken(m);
