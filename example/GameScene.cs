@@ -68,6 +68,7 @@ public class GameScene
         var player = s.player = main.player = player_go.AddComponent<PlayerScript>();
         player.anim = player_go.AddComponent<Animator>();
         player.weapon_handler = Go("WeaponHandler", player_go.transform).transform;
+        player.weapon_handler.localPosition = new Vector3(0.3f, 1.2f, 0.3f);
         player.speed = 5;
         player.hp = new Stat { name = "hp", MaxValue = 200 };
         player.hunger = new Stat { name = "hunger", MaxValue = 125 };

@@ -49,6 +49,8 @@ public class MainController : MonoBehaviour
 
     void Start()
     {
+        // A new try runs at normal speed, whatever the lose screen of the last one paused.
+        Time.timeScale = 1;
         StaticData.Load();
         io_collection.Init();
         player.Init();

@@ -31,7 +31,11 @@ public class SpecialUIController : MonoBehaviour
                 p.panel.SetActive(true);
         }
 
+        // The lose screen pauses the game; its count-up runs on unscaled time.
         if (name == "lose")
+        {
+            Time.timeScale = 0;
             death_screen.StartCoroutine(death_screen.crt_CountScore());
+        }
     }
 }

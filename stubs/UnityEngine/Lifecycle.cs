@@ -160,7 +160,7 @@ namespace UnityEngine
                 Step(dt);
         }
 
-        /// <summary>Destroys every scene object and sets the clock back to 0, as a new scene does.</summary>
+        /// <summary>Destroys every scene object and sets the clock back to 0; timeScale stays, as in Unity.</summary>
         public static void Reset()
         {
             foreach (var g in GameObject.all.Where(x => x.transform.parent == null && !x.IsAsset).ToArray())
@@ -168,7 +168,6 @@ namespace UnityEngine
             pending_destroys.Clear();
             loads.Clear();
             Time.time = Time.unscaledTime = 0;
-            Time.timeScale = 1;
             Time.frameCount = 0;
         }
 
