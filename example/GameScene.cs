@@ -244,6 +244,7 @@ public class GameScene
         s.music = Ui<MusicByAnimation>("Music", ui);
         s.music.upper = Image("Upper", s.music.transform);
         s.music.bottom = Image("Bottom", s.music.transform);
+        s.music.upper.fillAmount = s.music.bottom.fillAmount = 0;
         s.music.button = Button("MusicButton", s.music.transform, () => s.music.OpenOrClose()).transform;
         s.music.button_image = s.music.button.GetComponent<Image>();
         s.music.translation_distance = 120;
