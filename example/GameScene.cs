@@ -338,7 +338,8 @@ public class GameScene
             slot.border = Image("Border", slot.transform);
             slot.icon = Image("Icon", slot.border.transform);
             slot.info = Text("Info", slot.border.transform);
-            slot.gameObject.AddComponent<Button>().onClick.AddListener(() => container.OnSlotClick(slot));
+            // The tap lands on the icon, which a cleared slot switches off.
+            slot.icon.gameObject.AddComponent<Button>().onClick.AddListener(() => container.OnSlotClick(slot));
         }
         return slots;
     }

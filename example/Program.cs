@@ -86,11 +86,12 @@ public static class Program
         Step(1);
     }
 
-    /// <summary>A finger on a button: only a shown, interactable button answers.</summary>
+    /// <summary>A finger on a button: only a shown, interactable button whose image is on answers.</summary>
     static void Press(Transform transform)
     {
         var button = transform.GetComponent<UnityEngine.UI.Button>();
-        if (!button.gameObject.activeInHierarchy || !button.interactable)
+        var image = transform.GetComponent<UnityEngine.UI.Graphic>();
+        if (!button.gameObject.activeInHierarchy || !button.interactable || (image != null && !image.enabled))
         {
             Console.WriteLine("(" + button.name + " can't be pressed now)");
             return;
@@ -108,7 +109,7 @@ public static class Program
                 else g.main.ObjectClick(Find(string.Join(" ", w.Skip(1))));
                 break;
             case "backpack": Press(Ui("BackpackButton")); break;
-            case "slot": Press(g.backpack.slots[int.Parse(w[1]) - 1].transform); break;
+            case "slot": Press(g.backpack.slots[int.Parse(w[1]) - 1].icon.transform); break;
             case "drop":
             case "action1": Press(g.backpack.action_button1.transform); break;
             case "eqip":
@@ -117,7 +118,7 @@ public static class Program
             case "uneqip": Press(Ui("Uneqip")); break;
             case "craft": Press(Ui("CraftButton")); break;
             case "card": Press(g.craft.craft_cards[int.Parse(w[1]) - 1].transform); break;
-            case "loot": Press(g.loot.slots[int.Parse(w[1]) - 1].transform); break;
+            case "loot": Press(g.loot.slots[int.Parse(w[1]) - 1].icon.transform); break;
             case "collect": Press(g.loot.action_button1.transform); break;
             case "collectall": Press(g.loot.transform.Find("CollectAll")); break;
             case "closeloot": Press(g.loot.transform.Find("Close")); break;

@@ -27,6 +27,9 @@ public class Container : OwerlayWindow {
 
 	public virtual bool Add(int id) {
 		bool result = AddNoSort(id);
+		// A refused item changes nothing, so nobody hears of it.
+		if(!result)
+			return false;
 		// Sort redraws all slots, so listeners already see the refreshed view.
 		Sort();
 		if(OnValueChanged != null)

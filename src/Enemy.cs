@@ -68,6 +68,8 @@ public class Enemy : MonoBehaviour, IDamagable
         if (current_hp <= 0)
         {
             current_hp = 0;
+            // A body takes no more hits: later projectiles and blasts pass it by.
+            GetComponent<Collider>().enabled = false;
             anim.SetTrigger("Death");
             agent.SetDestination(transform.position);
         }

@@ -64,6 +64,9 @@ public class LootableContainer : Container, IMenuWithOptionalButtons {
 			MessageQueue.Add(new Message("Inventory full"));
 			return;
 		};
+		// A firearm taken for the first time brings its IncludeAmmo count, as in ActionGetAll.
+		if(selected_slot.io >= 62 && selected_slot.io <= 68 && ovner.only_get)
+			MainController.Instance.player.backpack.Ammo[selected_slot.io] += IOCollection.Instance.Collection[selected_slot.io - 1].GetComponent<IncludeAmmo>().Count;
 
 		Remove(selected_slot.io);
 		Sort();

@@ -91,17 +91,17 @@ public class PlayerContainer : Container, IMenuWithOptionalButtons
 
     private void ActionDrop(int io_id)
     {
-        // Each action hides the buttons and removes the item before acting on it, then re-sorts
-        // the slots.
+        // Each action hides the buttons and removes the item before acting on it, so listeners
+        // hear of the change, then re-sorts the slots.
         HideButtons();
-        container.Remove(io_id);
+        Remove(io_id);
         InteractableObject io = IOCollection.Build(io_id, owner.position);
         Sort();
     }
     private void ActionEqip(int io_id)
     {
         HideButtons();
-        container.Remove(io_id);
+        Remove(io_id);
         InteractableObject io = IOCollection.GetInfo(io_id);
         MainController.Instance.player.EquipedItem = io;
         Sort();
@@ -109,7 +109,7 @@ public class PlayerContainer : Container, IMenuWithOptionalButtons
     private void ActionConsume(int io_id)
     {
         HideButtons();
-        container.Remove(io_id);
+        Remove(io_id);
         InteractableObject item = IOCollection.GetInfo(io_id);
         MainController.Instance.player.Consume(item);
         Sounder.Instance.Play("PlayerEating");

@@ -62,8 +62,9 @@ public class TNT_Effect : MonoBehaviour
             {
                 float distance = Vector3.Distance(transform.position, c[i].transform.position);
                 // Linear falloff: with radius 5, a target 2 units away gets value 0.6 and damage
-                // (100-10)*0.6+10 = 64 with the default values.
-                float value = 1f - (distance / radius );
+                // (100-10)*0.6+10 = 64 with the default values; a target whose centre lies past the
+                // radius gets the farest damage.
+                float value = Mathf.Clamp01(1f - (distance / radius ));
                 float damage = (nearest_damage - farest_damage) * value + farest_damage;
                 d.TakeDamage(damage);
             }

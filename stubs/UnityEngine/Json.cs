@@ -105,7 +105,7 @@ namespace UnityEngine
         {
             foreach (var p in json.EnumerateObject())
             {
-                if (p.Name == "type") continue;
+                if (p.Name == "type" && target is Component) continue;
                 MemberInfo member = null;
                 for (Type t = target.GetType(); member == null && t != null; t = t.BaseType)
                     member = (MemberInfo)t.GetField(p.Name, Declared) ?? t.GetProperty(p.Name, Declared);
