@@ -212,11 +212,7 @@ public class GameScene
         death.level_label = Text("Level", death.transform);
         death.double_up_button = Button("DoubleXP", death.transform, () => s.death.DoubleXP()).gameObject;
         death.double_up_button.SetActive(false);
-        death.continue_button = Button("Continue", death.transform, () =>
-        {
-            s.death.SaveXP();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
-        }).gameObject;
+        death.continue_button = Button("Continue", death.transform, () => s.death.SaveXP()).gameObject;
         death.continue_button.SetActive(false);
         death.gameObject.SetActive(false);
         s.map_panel = Go("Map", special.transform, true);

@@ -36,11 +36,7 @@ public class MenuScene
         lang.lang_label = Text("Label", lang.transform);
         lang.next_button = Button("Next", lang.transform, () => s.language.SwitchLanguage(1)).transform;
         lang.prev_button = Button("Prev", lang.transform, () => s.language.SwitchLanguage(-1)).transform;
-        Button("Confirm", lang.transform, () =>
-        {
-            s.language.Confirm();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
-        });
+        Button("Confirm", lang.transform, () => s.language.Confirm());
         lang.lagn_info_array = new[]
         {
             new LanguageSelector.LangInfo { flag = Sprite("FlagEn"), text = "English", lang = Languages.En },

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System.Collections;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// End-of-run screen: counts up the XP, then reveals the double-up and continue buttons.
@@ -65,6 +66,8 @@ public class DeathScreen : MonoBehaviour {
 		StaticData.XPOnStart = MainController.Instance.total_xp;
 		MainController.Instance.player.Uneqip();
 		StaticData.Save();
+		// The next try starts in a fresh scene.
+		SceneManager.LoadScene(SceneManager.GetActiveScene().name);
 	}
 
 	public void DoubleXP() {

@@ -66,5 +66,7 @@ public class LanguageSelector : MonoBehaviour
     {
         // The language changes only on confirm; browsing changes just the flag and label.
         Translator.SwitchLanguage(lagn_info_array[selected_lang].lang);
+        // The scene is loaded again so its texts come out in the new language.
+        UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }

@@ -189,7 +189,7 @@ public class MainController : MonoBehaviour
             EqipableItemInfo info = player.EquipedItem.eqipable_info;
             player.anim.SetTrigger("Attack");
             io.TakeDamage(info.base_value * io.gather_info.GetDmgMul(info.type));
-            if (io != null && gathered == io)
+            if (io != null)
                 inter_controller.card.SetValue(io);
             yield return new WaitForSeconds(info.attack_cd);
         }

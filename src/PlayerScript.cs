@@ -188,6 +188,7 @@ public class PlayerScript : MonoBehaviour, IDamagable
             // The hand always holds a fresh instance created from the ID, never the passed object;
             // the default item is kept as is and gets no model.
             equiped_item = value == default_equiped_item ? default_equiped_item : IOCollection.Create(value.ID);
+            MainController.Instance.bullet_controller.WeaponChanged();
 
             if (equiped_item == default_equiped_item)
                 return;
@@ -602,8 +603,8 @@ public class PlayerScript : MonoBehaviour, IDamagable
     }
 
     /// <summary>
-    /// Drops hunger by 1 every 2 seconds, so a full 125 lasts about 250 seconds; below zero,
-    /// starving costs 2 hp per tick.
+    /// Drops hunger by 1 every 2 seconds, so a full 125 lasts about 250 seconds; it stops at zero,
+    /// where starving costs 2 hp per tick.
     /// </summary>
     IEnumerator crt_Hunger()
     {
@@ -612,7 +613,7 @@ public class PlayerScript : MonoBehaviour, IDamagable
         {
             yield return wfs;
 
-            hunger.CurrentValue--;
+            hunger.CurrentValue = Mathf.Max(0, hunger.CurrentValue - 1);
             MainController.Instance.player_frame.FoodIsLow = hunger.CurrentValue <= 30;
 
             if (hunger.CurrentValue <= 0)

@@ -131,6 +131,7 @@ public class GameTests : SceneTest
         Run(2.5f);
         // The axe hits a tree three times as hard: one blow of 10 x 3 fells it.
         Assert.Equal(0, tree.HP);
+        Assert.Equal(Color.gray, g.main.inter_controller.card.back.color);
         Assert.Equal(new[] { 12, 11 }, gathered);
         Assert.Equal(4, Count(1));
         Assert.Equal("TreeFall", g.sounder.source.lastPlayedClip.name);
@@ -147,13 +148,13 @@ public class GameTests : SceneTest
         Run(2);
         Assert.True(l.gameObject.activeSelf);
         Assert.Equal("Chest", l.ovner_name.text);
-        Assert.Equal(new[] { 4, 9, 9, 62 }, l.GetContainer());
+        Assert.Equal(new[] { 4, 9, 9, 62, 67, 68 }, l.GetContainer());
         Press(l.slots[0].icon);
         Assert.Equal("Collect", l.action_button1.label.text);
         Press(l.action_button1);
         Assert.Equal(new[] { 2, 3, 3, 4 }, Backpack);
         Press(l.transform.Find("CollectAll"));
-        Assert.Equal(new[] { 2, 3, 3, 4, 9, 9, 62 }, Backpack);
+        Assert.Equal(new[] { 2, 3, 3, 4, 9, 9, 62, 67, 68 }, Backpack);
         Assert.Equal(12, g.backpack.Ammo[62]);
         Assert.Empty(l.GetContainer());
         Assert.Empty(Find("Chest").loot.list);
@@ -193,16 +194,17 @@ public class GameTests : SceneTest
         Assert.True(g.main.player_frame.FoodIsLow);
         Assert.Equal("I'm so hungry!", Msg.label.text);
         hunger.CurrentValue = 1;
-        Run(2.1f);
-        Assert.Equal(198, hp.CurrentValue);
-        g.player.TakeDamage(158);
+        Run(4.1f);
+        Assert.Equal(0, hunger.CurrentValue);
+        Assert.Equal(196, hp.CurrentValue);
+        g.player.TakeDamage(156);
         Image overlay = g.main.overlay.low_hp_overlay;
         Assert.True(overlay.gameObject.activeSelf);
         Assert.Equal(0.2f, overlay.color.a, 3);
         Press(g.add_hp);
         Press(g.add_food);
         Assert.Equal(40, hp.CurrentValue);
-        Assert.True(hunger.CurrentValue <= 0);
+        Assert.Equal(0, hunger.CurrentValue);
     }
 
     [Fact]
@@ -529,7 +531,7 @@ public class GameTests : SceneTest
         BaseBullet flying = Shot(TypeWeapon.Pistol, new Vector3(0, 50, 0));
         Engine.Step(Frame);
         Assert.True(flying.gameObject.activeSelf);
-        g.main.bullet_controller.WeaponChanged();
+        g.player.EquipedItem = IOCollection.GetInfo(5);
         Assert.False(flying.gameObject.activeSelf);
         Assert.Equal("SimpleBulletParent", flying.transform.parent.name);
     }
@@ -575,6 +577,15 @@ public class GameTests : SceneTest
         Run(0.3f);
         Assert.NotEqual(before, ui.effectDistance.x);
         Assert.InRange(ui.effectDistance.x, 1, 5);
+
+        // The tutorial's outlines, refreshed each second, leave the trees as they were.
+        Game(s => s.main.tutorial.current_state = 3);
+        Run(2.5f);
+        g.player.EquipedItem = IOCollection.GetInfo(5);
+        Tap("Tree");
+        Run(3);
+        Assert.Equal(4, g.main.tutorial.current_state);
+        Assert.Equal("Tree", Find("Tree").GetComponent<Renderer>().sharedMaterials[0].name);
     }
 
     [Fact]

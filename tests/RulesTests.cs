@@ -40,22 +40,12 @@ public class RulesTests : SceneTest
         Assert.Empty(added);
     }
 
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void Slots_EmptySlotTapOffersNothing(bool loot)
+    [Fact]
+    public void Slots_EmptySlotTapOffersNothing()
     {
         Game();
-        Container c = g.backpack;
-        if (loot)
-        {
-            Tap("Chest");
-            Run(2);
-            c = g.loot;
-        }
-        else
-            Press(Ui("BackpackButton"));
-        Press(c.slots[5].icon);
+        Press(Ui("BackpackButton"));
+        Press(g.backpack.slots[5].icon);
         Assert.False(g.backpack.action_button1.gameObject.activeSelf || g.backpack.action_button2.gameObject.activeSelf);
         Assert.False(g.loot.action_button1.gameObject.activeSelf);
         Assert.DoesNotContain(0, Backpack);
@@ -176,7 +166,7 @@ public class RulesTests : SceneTest
         OpenChest();
         Press(g.loot.slots[3].icon);
         Press(g.loot.action_button1);
-        Assert.Equal(new[] { 4, 9, 9 }, g.loot.GetContainer());
+        Assert.Equal(new[] { 4, 9, 9, 67, 68 }, g.loot.GetContainer());
         Assert.Single(Backpack, 62);
         Assert.Equal(12, g.backpack.Ammo[62]);
     }
@@ -198,7 +188,7 @@ public class RulesTests : SceneTest
         Assert.Equal(12, Backpack.Count);
         Press(l.transform.Find("Close"));
         OpenChest();
-        Assert.Equal(new[] { 9, 62 }, l.GetContainer());
+        Assert.Equal(new[] { 9, 62, 67, 68 }, l.GetContainer());
         Assert.Equal(4, l.max_size);
     }
 

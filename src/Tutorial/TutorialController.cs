@@ -558,7 +558,7 @@ namespace Tutorial
                 if (is_2d)
                     MonoBehaviour.Destroy(effect);
                 else
-                    MonoBehaviour.Destroy(effect);
+                    MonoBehaviour.DestroyImmediate(effect);
             }
         }
     }
