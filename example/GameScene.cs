@@ -26,7 +26,7 @@ public class GameScene
     public EventSystem events;
     public EventTrigger ground;
     public ContentBrush brush;
-    public Button add_hp, add_food;
+    public Button add_hp, add_food, map_button;
     public Sounder sounder;
     public RadiationSource radiation;
     public Transform world;
@@ -65,6 +65,9 @@ public class GameScene
         var player_go = Go("Player", s.world, new Vector3(0, 0, -5));
         player_go.tag = "Player";
         player_go.AddComponent<NavMeshAgent>().speed = 5;
+        var body = player_go.AddComponent<BoxCollider>();
+        body.center = new Vector3(0, 1, 0);
+        body.size = new Vector3(0.8f, 2, 0.8f);
         var player = s.player = main.player = player_go.AddComponent<PlayerScript>();
         player.anim = player_go.AddComponent<Animator>();
         player.weapon_handler = Go("WeaponHandler", player_go.transform).transform;
@@ -180,7 +183,9 @@ public class GameScene
         var pulse = craft_button.gameObject.AddComponent<ConversionButton>();
         pulse.IsSinus = true;
         pulse.speed = 3;
-        craft_button.gameObject.AddComponent<UIHighlight>().Draw();
+        var craft_outline = craft_button.gameObject.AddComponent<UIHighlight>();
+        craft_outline.EffectColor = Color.yellow;
+        craft_outline.Draw();
 
         // Tutorial
         var tutor_message = Ui<TutorialMessage>("TutorialMessage", ui);
@@ -225,9 +230,9 @@ public class GameScene
             new SpecialUIController.Panel { name = "lose", panel = death.gameObject },
             new SpecialUIController.Panel { name = "map", panel = s.map_panel },
         };
-        var map_button = Button("MapButton", ui, () => s.map.ShowMap());
+        s.map_button = Button("MapButton", ui, () => s.map.ShowMap());
         s.map = Go("MapScript", r).AddComponent<MapScript>();
-        s.map.map_button = map_button.gameObject.AddComponent<SimpleHideShowAnimation>();
+        s.map.map_button = s.map_button.gameObject.AddComponent<SimpleHideShowAnimation>();
         s.map.terrain = terrain;
         s.map.map_image = map_image;
         s.map.player_icon = Sprite("PlayerIcon");

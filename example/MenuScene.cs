@@ -1,6 +1,7 @@
 // The menu scene as the Unity scene file would hold it: the islands, the language selector, the
 // blocker and the loading screen.
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Scene;
 
@@ -28,6 +29,11 @@ public class MenuScene
             island.image = Image("Image", island.transform, "Island" + (i + 1));
             island.text = Text("Label", island.transform);
             island.button = island.gameObject.AddComponent<Button>();
+            // The press reaches the island even while its button is locked.
+            int index = i;
+            var press = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown, callback = new EventTrigger.TriggerEvent() };
+            press.callback.AddListener(data => s.menu.SelectIsland(index));
+            island.gameObject.AddComponent<EventTrigger>().triggers.Add(press);
             if (i > 0) Image("Lock", island.transform, "Lock").gameObject.AddComponent<AnimationScript.LockFly>();
         }
 

@@ -77,13 +77,19 @@ public static class Program
             case "next": Press(menu.language.next_button); break;
             case "prev": Press(menu.language.prev_button); break;
             case "confirm": Press(menu.language.transform.Find("Confirm")); break;
-            case "island": menu.menu.SelectIsland(int.Parse(w[1]) - 1); break;
+            case "island": Island(int.Parse(w[1])); break;
             case "close": Press(menu.blocker.window.Find("Close")); break;
             case "wait": Step(Seconds(w[1])); return;
             case "look": watcher.Print(true); return;
             default: Console.WriteLine("! commands: next, prev, confirm, island N, close, wait S, look, quit"); return;
         }
         Step(1);
+    }
+
+    /// <summary>A finger on an island: its EventTrigger gets the press.</summary>
+    public static void Island(int number)
+    {
+        menu.menu.islands[number - 1].GetComponent<EventTrigger>().OnPointerDown(new PointerEventData(null));
     }
 
     /// <summary>A finger on a button: only a shown, interactable button whose image is on answers.</summary>
@@ -108,6 +114,7 @@ public static class Program
                 if (w.Length == 3 && float.TryParse(w[1], out float x)) GroundTap(x, float.Parse(w[2]));
                 else g.main.ObjectClick(Find(string.Join(" ", w.Skip(1))));
                 break;
+            case "drag": GroundTap(float.Parse(w[1]), float.Parse(w[2]), true); break;
             case "backpack": Press(Ui("BackpackButton")); break;
             case "slot": Press(g.backpack.slots[int.Parse(w[1]) - 1].icon.transform); break;
             case "drop":
@@ -124,7 +131,7 @@ public static class Program
             case "closeloot": Press(g.loot.transform.Find("Close")); break;
             case "adhp": Press(g.add_hp.transform); break;
             case "adfood": Press(g.add_food.transform); break;
-            case "map": Press(Ui("MapButton")); break;
+            case "map": Press(g.map_button.transform); break;
             case "closemap": Press(g.map_panel.transform.Find("Close")); break;
             case "double": Press(g.death.double_up_button.transform); break;
             case "continue": Press(g.death.continue_button.transform); break;
@@ -138,7 +145,7 @@ public static class Program
             case "wait": Step(Seconds(w[1])); return;
             case "look": watcher.Print(true); return;
             default:
-                Console.WriteLine("! commands: tap X Z, tap NAME, backpack, slot N, drop, eqip, consume, uneqip, craft, card N, loot N, collect, collectall, closeloot, adhp, adfood, map, closemap, double, continue, music, pinch A B, release, stick DX DY | stick up, shot simple|shotgun|rocket, brush add|remove|cancel|clear, testnull NAME, wait S, look, quit");
+                Console.WriteLine("! commands: tap X Z, drag X Z, tap NAME, backpack, slot N, drop, eqip, consume, uneqip, craft, card N, loot N, collect, collectall, closeloot, adhp, adfood, map, closemap, double, continue, music, pinch A B, release, stick DX DY | stick up, shot simple|shotgun|rocket, brush add|remove|cancel|clear, testnull NAME, wait S, look, quit");
                 return;
         }
         Step(1);
@@ -148,23 +155,25 @@ public static class Program
 
     static string Plain(string name) => name.Replace("(Clone)", "").Trim().ToLowerInvariant();
 
-    /// <summary>The object of that name nearest to the player: what the finger would land on.</summary>
+    /// <summary>The object of that name nearest to the player: what the finger would land on, only
+    /// where an active collider is.</summary>
     static GameObject Find(string name)
     {
         Vector3 p = game.player.transform.position;
         var found = UnityEngine.Object.FindObjectsOfType<InteractableObject>().Where(i => i.is_selectable).Select(i => i.gameObject)
             .Concat(UnityEngine.Object.FindObjectsOfType<Enemy>().Select(e => e.gameObject))
-            .Where(o => Plain(o.name) == Plain(name))
+            .Where(o => Plain(o.name) == Plain(name) && o.GetComponentsInChildren<Collider>().Any(c => c.enabled))
             .OrderBy(o => Vector3.Distance(o.transform.position, p)).FirstOrDefault();
         return found ?? throw new ArgumentException("nothing called " + name);
     }
 
-    /// <summary>A finger on the ground: the ground's EventTrigger gets the press at that screen point.</summary>
-    static void GroundTap(float x, float z)
+    /// <summary>A finger on the ground: the ground's EventTrigger gets the press, or the drag, at that screen point.</summary>
+    static void GroundTap(float x, float z, bool drag = false)
     {
         Input.mousePosition = game.main.main_camera.WorldToScreenPoint(new Vector3(x, 0, z));
         var data = new PointerEventData(game.events) { position = Input.mousePosition };
-        game.ground.OnPointerDown(data);
+        if (drag) game.ground.OnDrag(data);
+        else game.ground.OnPointerDown(data);
     }
 
     static void Pinch(float from, float to)
@@ -196,11 +205,16 @@ public static class Program
         game.joystick.OnDrag(new PointerEventData(game.events) { position = centre + new Vector2(float.Parse(w[1]), float.Parse(w[2])) });
     }
 
-    /// <summary>Fires one pooled bullet from the player at the nearest enemy; particles report their hits.</summary>
+    /// <summary>Fires one pooled bullet from the player at the nearest living enemy; particles report their hits.</summary>
     static void Shot(string kind)
     {
         Transform player = game.player.transform;
-        Enemy target = UnityEngine.Object.FindObjectsOfType<Enemy>().OrderBy(e => Vector3.Distance(e.transform.position, player.position)).First();
+        Enemy target = UnityEngine.Object.FindObjectsOfType<Enemy>().Where(e => e.GetComponent<Collider>().enabled).OrderBy(e => Vector3.Distance(e.transform.position, player.position)).FirstOrDefault();
+        if (target == null)
+        {
+            Console.WriteLine("shot: nothing to shoot at");
+            return;
+        }
         Vector3 from = player.position + Vector3.up;
         Vector3 direction = (target.transform.position + Vector3.up * 0.5f - from).normalized;
         var aim = new GameObject("Aim");

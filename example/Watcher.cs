@@ -67,6 +67,9 @@ public class Watcher
         w.Add("joystick", () => "horizontal " + F(CrossPlatformInputManager.GetAxis("Horizontal"), "0.00") + ", vertical " + F(CrossPlatformInputManager.GetAxis("Vertical"), "0.00"));
         w.Add("music panel", () => F(g.music.upper.fillAmount, "0.0"));
         w.Add("enemies", () => string.Join(", ", UnityEngine.Object.FindObjectsOfType<Enemy>().Select(e => e.Name + " " + F(e.current_hp) + "/" + F(e.max_hp) + " at " + F(Vector3.Distance(e.transform.position, p.transform.position)) + " m")));
+        w.Add("bullets", () => string.Join(", ", UnityEngine.Object.FindObjectsOfType<BaseBullet>().Select(b => b.GetType().Name
+            + (b is SimpleBullet s ? " tracer " + F(s.bulletPath.GetPosition(0).x) + " " + F(s.bulletPath.GetPosition(0).z) + " to " + F(s.bulletPath.GetPosition(1).x) + " " + F(s.bulletPath.GetPosition(1).z) : "")
+            + (b is RocketBullet r && r.rocket.rend.enabled ? " at " + F(r.rocket.transform.position.x) + " " + F(r.rocket.transform.position.z) : ""))));
         w.Add("highlights", () => Counted(UnityEngine.Object.FindObjectsOfType<HighlightScript>().Select(h => h.name.Replace("(Clone)", "") + " (outline)")
             .Concat(UnityEngine.Object.FindObjectsOfType<BubbleHighlight>().Select(h => h.name + " (bubble)"))));
         w.Add("world", () => Counted(IOCollection.AllInteractableObjectsOnScene.Where(i => i.is_selectable).Select(i => i.io_name)));

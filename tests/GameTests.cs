@@ -455,6 +455,8 @@ public class GameTests : SceneTest
         Assert.True(bomb == null);
         // 4 m from the blast: (100 - 10) x (1 - 4 / 5) + 10 = 28.
         Assert.Equal(2, rock.HP, 3);
+        // The player, 2 m away, takes (100 - 10) x (1 - 2 / 5) + 10 = 64.
+        Assert.Equal(136, g.player.hp.CurrentValue, 1);
         Assert.Equal("Explosion", g.sounder.source.lastPlayedClip.name);
     }
 
@@ -573,6 +575,7 @@ public class GameTests : SceneTest
         Engine.Step(Frame);
         Assert.True(b == null);
         Outline ui = craft.GetComponent<Outline>();
+        Assert.Equal(1, ui.effectColor.a);
         float before = ui.effectDistance.x;
         Run(0.3f);
         Assert.NotEqual(before, ui.effectDistance.x);

@@ -36,12 +36,12 @@ public class MenuTests : SceneTest
         Menu();
         Assert.Equal(new[] { "Island 1", "Island 2", "Island 3" }, m.menu.islands.Select(i => i.text.text));
         Assert.Equal(new[] { true, true, false }, m.menu.islands.Select(i => i.Active));
-        m.menu.SelectIsland(2);
+        Program.Island(3);
         Engine.Step(Frame);
         Assert.True(m.blocker.gameObject.activeSelf);
         Assert.Equal("Reach level 4 to open island", m.blocker.level_label.text);
         Press(m.blocker.window.Find("Close"));
-        m.menu.SelectIsland(1);
+        Program.Island(2);
         Run(1);
         Assert.True(m.loading.gameObject.activeSelf);
         Assert.InRange(int.Parse(m.loading.percent_label.text.Replace(" %", "")), 30, 60);
