@@ -93,16 +93,17 @@ public static class Program
     }
 
     /// <summary>A finger on a button: only a shown, interactable button whose image is on answers.</summary>
-    static void Press(Transform transform)
+    public static bool Press(Component c)
     {
-        var button = transform.GetComponent<UnityEngine.UI.Button>();
-        var image = transform.GetComponent<UnityEngine.UI.Graphic>();
+        var button = c.GetComponent<UnityEngine.UI.Button>();
+        var image = c.GetComponent<UnityEngine.UI.Graphic>();
         if (!button.gameObject.activeInHierarchy || !button.interactable || (image != null && !image.enabled))
         {
             Console.WriteLine("(" + button.name + " can't be pressed now)");
-            return;
+            return false;
         }
         button.onClick.Invoke();
+        return true;
     }
 
     static void GameCommand(string[] w)
@@ -151,13 +152,13 @@ public static class Program
         Step(1);
     }
 
-    static Transform Ui(string name) => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>().First(b => b.name == name).transform;
+    public static Transform Ui(string name) => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>().First(b => b.name == name).transform;
 
     static string Plain(string name) => name.Replace("(Clone)", "").Trim().ToLowerInvariant();
 
     /// <summary>The object of that name nearest to the player: what the finger would land on, only
     /// where an active collider is.</summary>
-    static GameObject Find(string name)
+    public static GameObject Find(string name)
     {
         Vector3 p = game.player.transform.position;
         var found = UnityEngine.Object.FindObjectsOfType<InteractableObject>().Where(i => i.is_selectable).Select(i => i.gameObject)
@@ -168,7 +169,7 @@ public static class Program
     }
 
     /// <summary>A finger on the ground: the ground's EventTrigger gets the press, or the drag, at that screen point.</summary>
-    static void GroundTap(float x, float z, bool drag = false)
+    public static void GroundTap(float x, float z, bool drag = false)
     {
         Input.mousePosition = game.main.main_camera.WorldToScreenPoint(new Vector3(x, 0, z));
         var data = new PointerEventData(game.events) { position = Input.mousePosition };
@@ -206,14 +207,14 @@ public static class Program
     }
 
     /// <summary>Fires one pooled bullet from the player at the nearest living enemy; particles report their hits.</summary>
-    static void Shot(string kind)
+    public static BaseBullet Shot(string kind)
     {
         Transform player = game.player.transform;
         Enemy target = UnityEngine.Object.FindObjectsOfType<Enemy>().Where(e => e.GetComponent<Collider>().enabled).OrderBy(e => Vector3.Distance(e.transform.position, player.position)).FirstOrDefault();
         if (target == null)
         {
             Console.WriteLine("shot: nothing to shoot at");
-            return;
+            return null;
         }
         Vector3 from = player.position + Vector3.up;
         Vector3 direction = (target.transform.position + Vector3.up * 0.5f - from).normalized;
@@ -231,6 +232,7 @@ public static class Program
         }
         UnityEngine.Object.Destroy(aim, 5);
         Console.WriteLine("shot: " + bullet.GetType().Name + " at " + target.Name);
+        return bullet;
     }
 
     static void Brush(string action)

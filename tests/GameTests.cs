@@ -44,7 +44,7 @@ public class GameTests : SceneTest
         Run(2);
         Assert.False(g.player.sprite_target.gameObject.activeSelf);
         Assert.True(Vector3.Distance(target, g.player.transform.position) < 0.1f);
-        Press(Ui("BackpackButton"));
+        Press(Program.Ui("BackpackButton"));
         TapGround(-4, -5);
         Run(2);
         Assert.True(Vector3.Distance(target, g.player.transform.position) < 0.1f);
@@ -60,7 +60,7 @@ public class GameTests : SceneTest
         bp.Add(62);
         bp.Ammo[62] = 7;
         g.player.hunger.CurrentValue = 100;
-        Press(Ui("BackpackButton"));
+        Press(Program.Ui("BackpackButton"));
         Press(bp.slots[1].icon);
         Assert.Equal(new[] { "Drop", "Consume" }, Buttons());
         Press(bp.action_button2);
@@ -77,7 +77,7 @@ public class GameTests : SceneTest
         Assert.Equal("Pistol", hand.sprite.name);
         Assert.Equal("7", ammo.text);
         Assert.Equal(new[] { 3 }, Backpack);
-        Press(Ui("Uneqip"));
+        Press(Program.Ui("Uneqip"));
         Assert.Equal(new[] { 3, 62 }, Backpack);
         Assert.Equal("Hand", hand.sprite.name);
         Assert.Equal("", ammo.text);
@@ -89,7 +89,7 @@ public class GameTests : SceneTest
         Game();
         g.backpack.Add(new[] { 1, 1, 2 });
         CraftMenu c = g.craft;
-        Press(Ui("CraftButton"));
+        Press(Program.Ui("CraftButton"));
         Assert.Equal(new[] { true, true, true, false, true, false, false }, c.craft_cards.Select(k => k.EnableToCraft));
         Assert.Equal("Stone axe", c.craft_cards[0].name.text);
         Run(0.6f);
@@ -106,7 +106,7 @@ public class GameTests : SceneTest
         Press(c.craft_cards[0]);
         Assert.Equal(new[] { 3, 3, 5, 5 }, Backpack);
         Assert.False(c.craft_cards[0].EnableToCraft);
-        Press(Ui("CraftButton"));
+        Press(Program.Ui("CraftButton"));
         Assert.False(c.gameObject.activeSelf);
     }
 
@@ -377,7 +377,7 @@ public class GameTests : SceneTest
         Assert.Equal(843.79f / 2000 * 800 - 400, bed.y, 2);
         Press(g.map_panel.transform.Find("Close"));
         Assert.False(g.map_panel.activeSelf);
-        Press(Ui("BackpackButton"));
+        Press(Program.Ui("BackpackButton"));
         Press(g.backpack.slots[Backpack.IndexOf(10)].icon);
         Press(g.backpack.action_button1);
         Run(1);
@@ -458,6 +458,14 @@ public class GameTests : SceneTest
         // The player, 2 m away, takes (100 - 10) x (1 - 2 / 5) + 10 = 64.
         Assert.Equal(136, g.player.hp.CurrentValue, 1);
         Assert.Equal("Explosion", g.sounder.source.lastPlayedClip.name);
+
+        // Past the radius: a wolf whose body reaches in from 5.7 m is not healed, one at 7 m is untouched.
+        var spawn = Object.FindObjectOfType<EnemyController>();
+        Enemy near = spawn.CreateEnemy(1, new Vector3(35.7f, 0, 0)), far = spawn.CreateEnemy(1, new Vector3(37, 0, 0));
+        Object.Instantiate(Resources.Load<GameObject>("Prefabs/Explosive")).transform.position = new Vector3(30, 0, 0);
+        Run(3.2f);
+        Assert.InRange(near.current_hp, 0, 40);
+        Assert.Equal(40, far.current_hp);
     }
 
     [Fact]
@@ -512,43 +520,28 @@ public class GameTests : SceneTest
     {
         Game();
         Enemy wolf = Object.FindObjectOfType<Enemy>();
-        var simple = (SimpleBullet)Shot(TypeWeapon.Pistol, wolf.transform.position);
+        var simple = (SimpleBullet)Program.Shot("simple");
         Assert.Equal(35, wolf.current_hp);
         Assert.True(simple.bulletPath.GetPosition(1).z > 14);
         Run(3);
         Assert.False(simple.gameObject.activeSelf);
         Assert.Equal("SimpleBulletParent", simple.transform.parent.name);
-        var shotgun = (ShotgunBullet)Shot(TypeWeapon.Shotgun, wolf.transform.position);
-        for (int i = 0; i < 3; i++)
-            shotgun.bullets.BulletParticleSystem.AddCollisionEvent(wolf.gameObject, wolf.transform.position);
-        shotgun.bullets.SendMessage("OnParticleCollision", wolf.gameObject);
+        var shotgun = (ShotgunBullet)Program.Shot("shotgun");
         Assert.Equal(20, wolf.current_hp);
         Run(2.1f);
         Assert.Equal("ShotgunBulletParent", shotgun.transform.parent.name);
-        BaseBullet rocket = Shot(TypeWeapon.Rocket, wolf.transform.position);
-        Run(1);
-        Assert.Equal(0, wolf.current_hp);
-        Run(2.5f);
-        Assert.True(rocket == null);
-        BaseBullet flying = Shot(TypeWeapon.Pistol, new Vector3(0, 50, 0));
+        BaseBullet flying = Program.Shot("simple");
         Engine.Step(Frame);
         Assert.True(flying.gameObject.activeSelf);
         g.player.EquipedItem = IOCollection.GetInfo(5);
         Assert.False(flying.gameObject.activeSelf);
         Assert.Equal("SimpleBulletParent", flying.transform.parent.name);
-    }
-
-    /// <summary>One pooled bullet from the player's chest at the point, as the host's shot.</summary>
-    BaseBullet Shot(TypeWeapon type, Vector3 at)
-    {
-        Vector3 from = g.player.transform.position + Vector3.up;
-        Vector3 direction = (at + Vector3.up * 0.5f - from).normalized;
-        var aim = new GameObject("Aim");
-        aim.transform.position = from;
-        aim.transform.rotation = Quaternion.LookRotation(direction) * Quaternion.Euler(90, 0, 0);
-        BaseBullet bullet = g.main.bullet_controller.GetBullet(type, g.player.transform);
-        bullet.StartShow(new BulletInfo { StartBulletPosition = from, StartFlyBulletPosition = from, Direction = direction, parent = aim.transform }, g.player.transform);
-        return bullet;
+        BaseBullet rocket = Program.Shot("rocket");
+        Run(1);
+        Assert.Equal(0, wolf.current_hp);
+        Run(2.5f);
+        Assert.True(rocket == null);
+        Assert.Null(Program.Shot("simple"));
     }
 
     [Fact]
@@ -564,7 +557,7 @@ public class GameTests : SceneTest
         Object.Destroy(outline);
         Engine.Step(Frame);
         Assert.Equal("Tree", tree.sharedMaterials[0].name);
-        Button craft = Ui("CraftButton");
+        Transform craft = Program.Ui("CraftButton");
         var bubble = craft.gameObject.AddComponent<BubbleHighlight>();
         bubble.Draw();
         Run(1);
@@ -603,7 +596,7 @@ public class GameTests : SceneTest
         Assert.Equal(1, music.upper.fillAmount);
         Assert.Equal(x + 120, music.button.localPosition.x, 2);
         Assert.Equal("ToLeft", music.button_image.sprite.name);
-        Transform craft = Ui("CraftButton").transform;
+        Transform craft = Program.Ui("CraftButton");
         float scale = craft.localScale.x;
         Run(0.2f);
         Assert.NotEqual(scale, craft.localScale.x);
@@ -660,8 +653,7 @@ public class GameTests : SceneTest
     public void Job29_RoadScript()
     {
         Game();
-        Input.mousePosition = g.main.main_camera.WorldToScreenPoint(new Vector3(-4, 0, -2));
-        g.ground.OnDrag(new PointerEventData(g.events) { position = Input.mousePosition });
+        Program.GroundTap(-4, -2, true);
         Run(2);
         Assert.True(Vector3.Distance(new Vector3(-4, 0, -2), g.player.transform.position) < 0.1f);
     }

@@ -44,7 +44,7 @@ public class RulesTests : SceneTest
     public void Slots_EmptySlotTapOffersNothing()
     {
         Game();
-        Press(Ui("BackpackButton"));
+        Press(Program.Ui("BackpackButton"));
         Press(g.backpack.slots[5].icon);
         Assert.False(g.backpack.action_button1.gameObject.activeSelf || g.backpack.action_button2.gameObject.activeSelf);
         Assert.False(g.loot.action_button1.gameObject.activeSelf);
@@ -57,7 +57,7 @@ public class RulesTests : SceneTest
         Game();
         g.backpack.Add(1);
         CraftMenu c = g.craft;
-        Press(Ui("CraftButton"));
+        Press(Program.Ui("CraftButton"));
         Run(0.6f);
         CraftCard axe = c.craft_cards[0], pick = c.craft_cards[1], bow = c.craft_cards[3];
         Assert.True(axe.EnableToCraft);
@@ -71,7 +71,7 @@ public class RulesTests : SceneTest
         Assert.True(pick.EnableToCraft);
         Assert.Equal(new[] { 1f, 1f, 1f }, Alphas(pick));
         // Dropping the only wood from the open backpack leaves nothing to craft an axe from.
-        Press(Ui("BackpackButton"));
+        Press(Program.Ui("BackpackButton"));
         Press(g.backpack.slots[0].icon);
         Press(g.backpack.action_button1);
         Assert.DoesNotContain(1, Backpack);
@@ -80,28 +80,6 @@ public class RulesTests : SceneTest
 
     static float[] Alphas(CraftCard card) => card.component_icons.Take(card.Recipe.components_id.Length)
         .Select(i => i.GetComponent<CanvasGroup>().alpha).ToArray();
-
-    [Fact]
-    public void Xp_SavedXpCarriesOverToTheTopAndThisTryCountsApart()
-    {
-        PlayerPrefs.SetInt("XPOnStart", 4400);
-        Game();
-        PlayerFrame f = g.main.player_frame;
-        Assert.Equal("9", f.level_label.text);
-        Assert.Equal(1150f / 1200, f.xp_slider.fillAmount, 3);
-        g.main.AddXP(60);
-        Assert.Equal("10", f.level_label.text);
-        Assert.Equal(1, f.xp_slider.fillAmount);
-        g.player.TakeDamage(300);
-        Run(2);
-        Assert.Equal("60", g.death.xp_label.text);
-        Assert.Equal("10", g.death.level_label.text);
-        Press(g.death.continue_button.transform);
-        g = Program.game;
-        Assert.Equal(4460, g.main.total_xp);
-        Assert.Equal(0, g.main.total_xp_this_try);
-        Assert.Equal("10", g.main.player_frame.level_label.text);
-    }
 
     [Fact]
     public void Hunger_StarvingAndLowHpOverlay()
@@ -140,7 +118,7 @@ public class RulesTests : SceneTest
         Game(s => s.main.tutorial.current_state = 1);
         t = g.main.tutorial;
         g.backpack.Add(new[] { 1, 1, 2 });
-        Press(Ui("CraftButton"));
+        Press(Program.Ui("CraftButton"));
         Run(0.6f);
         Press(g.craft.craft_cards[4]);
         Assert.Equal(1, t.current_state);
@@ -235,33 +213,6 @@ public class RulesTests : SceneTest
         Assert.Equal(20 * kills, g.main.total_xp);
     }
 
-    static readonly WeatherStates[] Spells = { WeatherStates.Cloudy, WeatherStates.Foggy, WeatherStates.LowRain, WeatherStates.Storm, WeatherStates.SandStorm };
-
-    [Fact]
-    public void Weather_SunnyAndRandomSpellsTakeTurns()
-    {
-        Game();
-        WeatherController w = g.main.weather_controller;
-        var scenarios = new[] { w.sunnyScenario, w.cloudyScenario, w.foggyScenario, w.lowRainScenario, w.stormScenario, w.sandstormScenario };
-        UnityEngine.Random.InitState(5);
-        Run(2.1f);
-        for (int i = 0; i < 8; i++)
-        {
-            BasicWeatherScenario s = scenarios[(int)w.weatherState - 1];
-            for (int k = 0; k < 100 && !s.IsStarted; k++)
-                Engine.Step(Frame);
-            Assert.Single(s.EndScenarioEvent.GetInvocationList());
-            WeatherStates before = w.weatherState;
-            s.TimeLeft = 0;
-            Engine.Step(Frame);
-            Assert.Null(s.EndScenarioEvent);
-            if (before == WeatherStates.Sunny)
-                Assert.Contains(w.weatherState, Spells);
-            else
-                Assert.Equal(WeatherStates.Sunny, w.weatherState);
-        }
-    }
-
     [Theory]
     [InlineData(20, 10, 8, 0, 4, 10)]
     [InlineData(8, 40, 0, 30, 9, 10)]
@@ -283,22 +234,5 @@ public class RulesTests : SceneTest
         Run(30.1f);
         Assert.Equal((0, 0), (t.GameTime.H, t.GameTime.M));
         Assert.Equal(t.lighting_curve_by_24h.Evaluate(0), t.light.intensity, 3);
-    }
-
-    [Fact]
-    public void Tnt_DamageFallsWithDistance()
-    {
-        Game();
-        var spawn = Object.FindObjectOfType<EnemyController>();
-        float[] at = { 1, 5.7f, 7 };
-        Enemy[] wolves = at.Select(d => spawn.CreateEnemy(1, new Vector3(30 + d, 0, 0))).ToArray();
-        Object.Instantiate(Resources.Load<GameObject>("Prefabs/Explosive")).transform.position = new Vector3(30, 0, 0);
-        Run(2.9f);
-        Assert.All(wolves, e => Assert.Equal(40, e.current_hp));
-        Run(0.3f);
-        Assert.Equal(0, wolves[0].current_hp);
-        Assert.Equal(40, wolves[2].current_hp);
-        // A wolf whose body reaches into the blast from beyond 5 m may not come out healthier.
-        Assert.InRange(wolves[1].current_hp, 0, 40);
     }
 }

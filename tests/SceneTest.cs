@@ -3,9 +3,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 [CollectionDefinition("game", DisableParallelization = true)]
@@ -61,27 +59,16 @@ public abstract class SceneTest : System.IDisposable
 
     protected static void Run(float seconds) => Engine.Run(seconds, Frame);
 
-    /// <summary>A finger on a button: only a shown, interactable one whose image is on answers.</summary>
+    /// <summary>The host's press, then a frame.</summary>
     protected static bool Press(Component c)
     {
-        var button = c.GetComponent<Button>();
-        var image = c.GetComponent<Graphic>();
-        if (!button.gameObject.activeInHierarchy || !button.interactable || (image != null && !image.enabled))
-            return false;
-        button.onClick.Invoke();
+        bool pressed = Program.Press(c);
         Engine.Step(Frame);
-        return true;
+        return pressed;
     }
 
-    protected static Button Ui(string name) => Object.FindObjectsOfType<Button>().First(b => b.name == name);
-
-    /// <summary>The selectable object of that name nearest to the player.</summary>
-    protected InteractableObject Find(string name)
-    {
-        Vector3 p = g.player.transform.position;
-        return Object.FindObjectsOfType<InteractableObject>().Where(i => i.is_selectable && i.io_name == name)
-            .OrderBy(i => Vector3.Distance(i.transform.position, p)).First();
-    }
+    /// <summary>The object the host's finger lands on by that name.</summary>
+    protected static InteractableObject Find(string name) => Program.Find(name).GetComponent<InteractableObject>();
 
     protected void Tap(string name)
     {
@@ -89,10 +76,9 @@ public abstract class SceneTest : System.IDisposable
         Engine.Step(Frame);
     }
 
-    protected void TapGround(float x, float z)
+    protected static void TapGround(float x, float z)
     {
-        Input.mousePosition = g.main.main_camera.WorldToScreenPoint(new Vector3(x, 0, z));
-        g.ground.OnPointerDown(new PointerEventData(g.events) { position = Input.mousePosition });
+        Program.GroundTap(x, z);
         Engine.Step(Frame);
     }
 
