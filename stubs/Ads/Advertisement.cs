@@ -9,7 +9,6 @@ namespace UnityEngine.Advertisements
     public enum ShowResult
     {
         Failed,
-        Skipped,
         Finished
     }
 
@@ -23,12 +22,6 @@ namespace UnityEngine.Advertisements
         private static bool testMode;
 
         public static bool isInitialized { get; private set; }
-
-        /// <summary>The API is present on every platform here; there is simply no network.</summary>
-        public static bool isSupported
-        {
-            get { return true; }
-        }
 
         /// <summary>Each call replaces the previous mode, so a test can switch test mode off again.</summary>
         public static void Initialize(string gameId, bool testMode = false)

@@ -32,7 +32,6 @@ namespace DG.Tweening
         internal Ease ease = Ease.Linear;
         internal TweenCallback onComplete;
         internal int createdFrame;
-        internal bool killed;
 
         private float elapsed;
         private int completedLoops;
@@ -40,11 +39,6 @@ namespace DG.Tweening
 
         // Sets the target's value for an eased progress 0..1 from start to end.
         internal abstract void Apply(float t);
-
-        public void Kill()
-        {
-            killed = true;
-        }
 
         // Returns true when the tween has finished.
         internal bool Advance(float dt)
@@ -140,7 +134,7 @@ namespace DG.Tweening
             float dt = Time.deltaTime;
             foreach (Tween t in tweens.ToArray())
             {
-                if (t.killed || t.target == null)
+                if (t.target == null)
                 {
                     tweens.Remove(t);
                     continue;

@@ -51,16 +51,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             axes.Add(axis.name, axis);
         }
 
-        public static void UnRegisterVirtualAxis(string name)
-        {
-            axes.Remove(name);
-        }
-
-        public static bool AxisExists(string name)
-        {
-            return axes.ContainsKey(name);
-        }
-
         /// <summary>The registered virtual axis' value, or 0 when no axis has that name.</summary>
         public static float GetAxis(string name)
         {

@@ -1,22 +1,11 @@
-// Stand-in for UnityEngine's touch and mouse input (Input, Touch, TouchPhase): no devices, the host
+// Stand-in for UnityEngine's touch and mouse input (Input, Touch): no devices, the host
 // program sets Input.touches and Input.mousePosition to press fingers and move the pointer.
 namespace UnityEngine
 {
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled,
-    }
-
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public static class Input
@@ -31,8 +20,6 @@ namespace UnityEngine
         }
 
         public static int touchCount => current.Length;
-
-        public static Touch GetTouch(int index) => current[index];
 
         public static Vector3 mousePosition { get; set; }
     }

@@ -189,8 +189,6 @@ namespace UnityEngine
     {
         public static T FromJson<T>(string json) => (T)Serializer.Read(JsonDocument.Parse(json).RootElement, typeof(T), null);
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => Serializer.Populate(objectToOverwrite, JsonDocument.Parse(json).RootElement, null);
-
         public static string ToJson(object obj)
         {
             using (var stream = new MemoryStream())

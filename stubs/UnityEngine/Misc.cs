@@ -43,14 +43,12 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; }
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
     }
 
     public class AsyncOperation : YieldInstruction
     {
         public float progress { get; internal set; }
-        public bool isDone { get; internal set; }
         public bool allowSceneActivation = true;
         public event Action<AsyncOperation> completed;
         internal string scene;
@@ -58,7 +56,6 @@ namespace UnityEngine
         internal void Complete()
         {
             progress = 1;
-            isDone = true;
             completed?.Invoke(this);
         }
     }
@@ -68,14 +65,12 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded => name != null;
     }
 
     public static class SceneManager

@@ -2,17 +2,9 @@
 // navmesh, so every path is the straight line from source to target and the agent walks it directly.
 namespace UnityEngine
 {
-    public enum NavMeshPathStatus
-    {
-        PathComplete,
-        PathPartial,
-        PathInvalid,
-    }
-
     public class NavMeshPath
     {
         public Vector3[] corners { get; internal set; } = new Vector3[0];
-        public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
     }
 
     public static class NavMesh
@@ -22,7 +14,6 @@ namespace UnityEngine
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
             path.corners = new[] { sourcePosition, targetPosition };
-            path.status = NavMeshPathStatus.PathComplete;
             return true;
         }
     }
@@ -39,12 +30,6 @@ namespace UnityEngine
         public bool hasPath { get; private set; }
         public Vector3 velocity { get; set; }
 
-        public Vector3 destination
-        {
-            get => target;
-            set => SetDestination(value);
-        }
-
         // 0 when there is no path or the agent has arrived.
         public float remainingDistance => hasPath ? Vector3.Distance(transform.position, target) : 0f;
 
@@ -52,19 +37,6 @@ namespace UnityEngine
         {
             this.target = target;
             hasPath = true;
-            return true;
-        }
-
-        public void ResetPath()
-        {
-            hasPath = false;
-            velocity = Vector3.zero;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            ResetPath();
             return true;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: ints, floats and strings by key, kept in PlayerPrefs.json next
+// Stand-in for UnityEngine.PlayerPrefs: ints and strings by key, kept in PlayerPrefs.json next
 // to the program (loaded on first use, written on every change).
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ namespace UnityEngine
         private class Store
         {
             public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -38,9 +37,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) =>
             Data.Ints.TryGetValue(key, out int v) ? v : defaultValue;
 
-        public static float GetFloat(string key, float defaultValue = 0f) =>
-            Data.Floats.TryGetValue(key, out float v) ? v : defaultValue;
-
         public static string GetString(string key, string defaultValue = "") =>
             Data.Strings.TryGetValue(key, out string v) ? v : defaultValue;
 
@@ -51,26 +47,10 @@ namespace UnityEngine
             Save();
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Remove(key);
-            Data.Floats[key] = value;
-            Save();
-        }
-
         public static void SetString(string key, string value)
         {
             Remove(key);
             Data.Strings[key] = value;
-            Save();
-        }
-
-        public static bool HasKey(string key) =>
-            Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
             Save();
         }
 
@@ -85,7 +65,6 @@ namespace UnityEngine
         private static void Remove(string key)
         {
             Data.Ints.Remove(key);
-            Data.Floats.Remove(key);
             Data.Strings.Remove(key);
         }
     }

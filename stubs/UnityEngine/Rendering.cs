@@ -10,14 +10,6 @@ namespace UnityEngine
     {
     }
 
-    public class Texture : Object
-    {
-    }
-
-    public class Texture2D : Texture
-    {
-    }
-
     public class Shader : Object
     {
         private static readonly Dictionary<string, Shader> known = new Dictionary<string, Shader>();
@@ -41,7 +33,6 @@ namespace UnityEngine
         public Shader shader;
 
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
         public Material(Shader shader)
         {
@@ -55,13 +46,6 @@ namespace UnityEngine
             shader = source.shader;
             name = source.name;
             floats = new Dictionary<string, float>(source.floats);
-            colors = new Dictionary<string, Color>(source.colors);
-        }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
         }
 
         public void SetFloat(string propertyName, float value)
@@ -77,13 +61,6 @@ namespace UnityEngine
 
         public void SetColor(string propertyName, Color value)
         {
-            colors[propertyName] = value;
-        }
-
-        public Color GetColor(string propertyName)
-        {
-            Color v;
-            return colors.TryGetValue(propertyName, out v) ? v : new Color(1f, 1f, 1f, 1f);
         }
     }
 
@@ -91,64 +68,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material[] sharedMaterials = new Material[0];
-
-        // The array whose materials belong to this renderer alone (made by material/materials).
-        private Material[] ownMaterials;
-
-        public Material sharedMaterial
-        {
-            get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
-            set
-            {
-                if (sharedMaterials.Length == 0)
-                {
-                    sharedMaterials = new Material[1];
-                }
-                sharedMaterials[0] = value;
-            }
-        }
-
-        /// <summary>Like Unity, the first read copies the shared materials so changes stay on this renderer.</summary>
-        public Material[] materials
-        {
-            get
-            {
-                if (!ReferenceEquals(ownMaterials, sharedMaterials))
-                {
-                    Material[] copies = new Material[sharedMaterials.Length];
-                    for (int i = 0; i < copies.Length; i++)
-                    {
-                        if (sharedMaterials[i] != null)
-                        {
-                            copies[i] = new Material(sharedMaterials[i]);
-                            copies[i].name = sharedMaterials[i].name + " (Instance)";
-                        }
-                    }
-                    sharedMaterials = copies;
-                    ownMaterials = copies;
-                }
-                return (Material[])sharedMaterials.Clone();
-            }
-            set
-            {
-                sharedMaterials = (Material[])value.Clone();
-                ownMaterials = sharedMaterials;
-            }
-        }
-
-        public Material material
-        {
-            get
-            {
-                Material[] m = materials;
-                return m.Length > 0 ? m[0] : null;
-            }
-            set
-            {
-                sharedMaterial = value;
-                ownMaterials = sharedMaterials;
-            }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -158,15 +77,11 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = new Color(1f, 1f, 1f, 1f);
     }
 
     public class LineRenderer : Renderer
     {
         private Vector3[] positions = new Vector3[2];
-
-        public Color startColor = new Color(1f, 1f, 1f, 1f);
-        public Color endColor = new Color(1f, 1f, 1f, 1f);
 
         public int positionCount
         {
@@ -206,15 +121,12 @@ namespace UnityEngine
 
         public void SetColors(Color start, Color end)
         {
-            startColor = start;
-            endColor = end;
         }
     }
 
     public class Light : Behaviour
     {
         public float intensity = 1f;
-        public Color color = new Color(1f, 1f, 1f, 1f);
     }
 
     public class Camera : Behaviour
@@ -223,22 +135,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public int pixelWidth = 1920;
         public int pixelHeight = 1080;
-
-        /// <summary>The first enabled camera tagged "MainCamera" on an active object, or null.</summary>
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera c in FindObjectsOfType<Camera>())
-                {
-                    if (c.enabled && c.CompareTag("MainCamera"))
-                    {
-                        return c;
-                    }
-                }
-                return null;
-            }
-        }
 
         // Pixels per unit of (camera-space x or y) / depth.
         private float Focal()
@@ -286,17 +182,6 @@ namespace UnityEngine
 
     public struct ParticleCollisionEvent
     {
-        private Vector3 point;
-
-        internal ParticleCollisionEvent(Vector3 point)
-        {
-            this.point = point;
-        }
-
-        public Vector3 intersection
-        {
-            get { return point; }
-        }
     }
 
     public class ParticleSystem : Component
@@ -306,18 +191,6 @@ namespace UnityEngine
         [System.NonSerialized]
         private readonly List<KeyValuePair<GameObject, Vector3>> collisions = new List<KeyValuePair<GameObject, Vector3>>();
         private int collisionFrame = -1;
-
-        public bool isPlaying { get; private set; }
-
-        public void Play()
-        {
-            isPlaying = true;
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
-        }
 
         /// <summary>
         /// For the host: records that a particle hit other at point. Like Unity's, events last for
@@ -348,7 +221,7 @@ namespace UnityEngine
                 }
                 if (ReferenceEquals(c.Key, go))
                 {
-                    collisionEvents[n++] = new ParticleCollisionEvent(c.Value);
+                    collisionEvents[n++] = new ParticleCollisionEvent();
                 }
             }
             return n;
@@ -364,7 +237,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Records parameters only; a trigger is a bool that stays true until ResetTrigger.</summary>
+    /// <summary>Records parameters only; a trigger is a bool that stays true.</summary>
     public class Animator : Behaviour
     {
         // Runtime state: Instantiate gives the copy fresh, empty parameters.
@@ -378,25 +251,9 @@ namespace UnityEngine
             bools[name] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            bool v;
-            return bools.TryGetValue(name, out v) && v;
-        }
-
         public void SetTrigger(string name)
         {
             bools[name] = true;
-        }
-
-        public void ResetTrigger(string name)
-        {
-            bools[name] = false;
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            floats[name] = value;
         }
 
         /// <summary>Damped: moves deltaTime / dampTime of the way from the current value to value.</summary>
@@ -429,7 +286,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        public float pitch = 1f;
 
         [System.NonSerialized]
         private bool playing;
@@ -473,7 +329,6 @@ namespace UnityEngine
 
     public static class RenderSettings
     {
-        public static bool fog;
         public static float fogDensity = 0.01f;
         public static Color fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
         public static float ambientIntensity = 1f;

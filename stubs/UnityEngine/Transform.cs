@@ -1,12 +1,11 @@
 // Stand-in for Unity's Transform and RectTransform: the parent/child hierarchy with local and world
 // position, rotation and scale (scale is applied per axis; skew from rotated parents is ignored).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Vector3 local_position;
         Quaternion local_rotation = Quaternion.identity;
@@ -33,11 +32,6 @@ namespace UnityEngine
         {
             get { return local_position; }
             set { local_position = value; }
-        }
-        public Quaternion localRotation
-        {
-            get { return local_rotation; }
-            set { local_rotation = value; }
         }
         public Vector3 localScale
         {
@@ -78,7 +72,6 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(s.x == 0 ? 0 : p.x / s.x, s.y == 0 ? 0 : p.y / s.y, s.z == 0 ? 0 : p.z / s.z);
         }
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
         public Transform parent
         {
@@ -141,13 +134,11 @@ namespace UnityEngine
             _parent.AttachChild(this, Math.Min(index, _parent.children.Count));
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
             position += relativeTo == Space.Self ? rotation * translation : translation;
         }
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -163,8 +154,6 @@ namespace UnityEngine
             if (direction.sqrMagnitude > 0)
                 rotation = Quaternion.LookRotation(direction);
         }
-
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 
     public class RectTransform : Transform

@@ -91,8 +91,6 @@ namespace UnityEngine.UI
     public class CanvasGroup : Component
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : MonoBehaviour
