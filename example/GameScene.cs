@@ -98,7 +98,6 @@ public class GameScene
         s.zoom.offsetX = Curve(0, 0, 1, 0);
         s.zoom.angle = Curve(0, 45, 1, 60);
         var main_camera = Go("Main Camera", rig.transform).AddComponent<Camera>();
-        main_camera.tag = "MainCamera";
         main.main_camera = main_camera;
         main.ui_camera = Go("UI Camera", r).AddComponent<Camera>();
 

@@ -189,8 +189,8 @@ public static class Program
 
     static Touch[] Fingers(float distance) => new[]
     {
-        new Touch { fingerId = 0, position = new Vector2(960 - distance / 2, 540) },
-        new Touch { fingerId = 1, position = new Vector2(960 + distance / 2, 540) },
+        new Touch { position = new Vector2(960 - distance / 2, 540) },
+        new Touch { position = new Vector2(960 + distance / 2, 540) },
     };
 
     static void Stick(string[] w)

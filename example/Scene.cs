@@ -32,10 +32,9 @@ public static class Scene
         return image;
     }
 
-    public static Text Text(string name, Transform parent, string text = "")
+    public static Text Text(string name, Transform parent)
     {
         var label = Ui<Text>(name, parent);
-        label.text = text;
         return label;
     }
 
@@ -58,7 +57,6 @@ public static class Scene
         bar.main_fill = Image("Fill", bar.transform);
         bar.aux_fill = Image("AuxFill", bar.transform);
         bar.animation_speed = 2;
-        bar.SetValue(1);
         return bar;
     }
 
