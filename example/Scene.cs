@@ -34,8 +34,7 @@ public static class Scene
 
     public static Text Text(string name, Transform parent)
     {
-        var label = Ui<Text>(name, parent);
-        return label;
+        return Ui<Text>(name, parent);
     }
 
     public static Button Button(string name, Transform parent, Action onClick)
