@@ -51,10 +51,10 @@ public class DeathScreen : MonoBehaviour {
 		timer = max_time;
 		continue_button.SetActive(true);
 		// Continue pops in at scale 2 and shrinks linearly to 1 over 0.3 seconds.
-		continue_button.transform.localScale = Vector2.one * 2;
+		continue_button.transform.localScale = Vector3.one * 2;
 		while(timer > 0) {
 			timer -= Time.unscaledDeltaTime;
-			continue_button.transform.localScale = Vector2.one + Vector2.one * timer / max_time;
+			continue_button.transform.localScale = Vector3.one + Vector3.one * Mathf.Max(timer, 0) / max_time;
 			yield return null;
 		}
 	}

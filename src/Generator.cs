@@ -18,7 +18,7 @@ public class Generator : MonoBehaviour {
             RaycastHit hit;
             // Casts down from 40 units above first; if nothing is found, casts upward so an object
             // buried under the ground rises to its surface.
-            if (Physics.Raycast(transform.position + Vector3.up * 40, -transform.up, out hit, Mathf.Infinity, ground))
+            if (Physics.Raycast(transform.position + Vector3.up * 40, Vector3.down, out hit, Mathf.Infinity, ground))
             {
                 transform.position = new Vector3(transform.position.x, hit.point.y, transform.position.z);
             }

@@ -101,10 +101,20 @@ public class HighlightScript : MonoBehaviour
 		Renderer[] all = gameObject.GetComponentsInChildren<Renderer>();
 		foreach(var one in all)
 		{
-			// Throws if Draw has not run first or renderers changed since, because base_material
-			// is filled only by Draw.
-			one.sharedMaterials = base_material[one];
+			// Only renderers that Draw saved are restored; before Draw, or for a renderer added
+			// since, there is nothing to put back.
+			if(base_material != null && base_material.ContainsKey(one))
+				one.sharedMaterials = base_material[one];
 		}
+	}
+
+	private void OnDestroy()
+	{
+		// The outline copies belong to this component alone, so they go with it.
+		if(new_materials_and_scale == null)
+			return;
+		foreach(var one in new_materials_and_scale)
+			Destroy(one.Key);
 	}
 
 	private void LateUpdate()

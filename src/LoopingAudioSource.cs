@@ -33,7 +33,7 @@ public class LoopingAudioSource
 	
 	public void Stop()
 	{
-		// This only sets the target; playback stops in Update once the volume reaches 0.
+		// This only sets the target; playback stops in Update once the volume falls below 0.01.
 		TargetVolume = 0f;
 	}
 	
@@ -43,7 +43,8 @@ public class LoopingAudioSource
 		{
 			var volume = Mathf.Lerp(AudioSource.volume, TargetVolume, Time.deltaTime);
 			AudioSource.volume = volume;
-			if (volume == 0f)
+			// The ease only nears zero, so a stopping source ends once it is all but silent.
+			if (TargetVolume == 0f && volume < 0.01f)
 			{
 				AudioSource.Stop();
 			}

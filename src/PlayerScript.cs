@@ -304,8 +304,9 @@ public class PlayerScript : MonoBehaviour, IDamagable
         hp.CurrentValue -= damage;
         UpdateHpPopup();
 
-        // OnDamageTaken still fires after Death in the same call.
-        if (hp.CurrentValue <= 0)
+        // Death runs once, on the hit that takes hp to zero; OnDamageTaken still fires after Death
+        // in the same call.
+        if (hp.CurrentValue <= 0 && hp.CurrentValue + damage > 0)
             Death();
 
         OnDamageTaken?.Invoke();

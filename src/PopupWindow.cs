@@ -9,7 +9,10 @@ public class PopupWindow : MonoBehaviour
 
     public void Show()
     {
-        // Starts transparent and scaled to zero so the fade and scale-in run from nothing.
+        // Starts transparent and scaled to zero so the fade and scale-in run from nothing; a hide
+        // under way is dropped, so its end cannot deactivate the shown window.
+        shadow.DOKill();
+        window.DOKill();
         shadow.color = new Color(0, 0, 0, 0);
         window.localScale = Vector2.zero;
         gameObject.SetActive(true);
@@ -20,7 +23,8 @@ public class PopupWindow : MonoBehaviour
     public void Hide()
     {
         shadow.DOFade(0.0f, 0.5f);
-        // The object is deactivated from the tween's completion callback.
-        Tweener t = window.DOScale(Vector3.one, 0).OnComplete((() => { gameObject.SetActive(false); }));
+        // The window shrinks to nothing with the fade, and the object is deactivated from the
+        // tween's completion callback.
+        Tweener t = window.DOScale(Vector3.zero, 0.5f).OnComplete((() => { gameObject.SetActive(false); }));
     }
 }

@@ -48,12 +48,14 @@ public class Rocket : MonoBehaviour
             }
             RaycastHit hit;
             Ray ray = new Ray(transform.position, transform.forward);
-            // Looks 2 units ahead on every layer except layer 11.
-            if (Physics.Raycast(ray, out hit, 2f, ~(1 << 11)))
+            // Looks 2 units ahead on every layer except layer 11, unless the flight has just ended
+            // at 100 units, so the rocket explodes once.
+            if (IsFly && Physics.Raycast(ray, out hit, 2f, ~(1 << 11)))
             {
                 EndFly();
             }
-            transform.Translate(transform.forward);
+            // forward is a world direction, so the rocket moves along its facing.
+            transform.Translate(transform.forward, Space.World);
         }
     }
 

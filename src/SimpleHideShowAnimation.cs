@@ -8,7 +8,9 @@ public class SimpleHideShowAnimation : MonoBehaviour
     {
         gameObject.SetActive(true);
         // Always starts from zero or one, so a call made mid-tween restarts the animation instead
-        // of continuing it.
+        // of continuing it; a hide under way is dropped, so its end cannot deactivate the shown
+        // object.
+        transform.DOKill();
         transform.localScale = Vector3.zero;
         transform.DOScale(1, show_time);
     }

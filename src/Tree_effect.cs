@@ -16,7 +16,11 @@ public class Tree_effect : IODestructor
         // Trees that load already destroyed are only put into their fallen rotation and get no
         // damage handlers.
         if (destroyed)
+        {
             transform.Rotate(add_rotation);
+            // Already lying on the ground: no landing shake or sound.
+            clashed = true;
+        }
         else
         {
             io.OnDamageTaken += (InteractableObject obj) => {

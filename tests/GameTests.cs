@@ -178,6 +178,11 @@ public class GameTests : SceneTest
         Assert.Equal(20, g.main.total_xp);
         Assert.Equal(new[] { 1 }, kills);
         Assert.False(g.player.Fighting);
+        // An arrow that reaches its point without meeting an enemy ends its flight.
+        Projective arrow = IOCollection.Create(9).GetComponentInChildren<Projective>();
+        arrow.Init(g.player.transform.position + Vector3.up, g.player.transform.position + new Vector3(-6, 1, -6), 15, () => { });
+        Run(3.5f);
+        Assert.True(arrow == null);
     }
 
     [Fact]
@@ -243,6 +248,10 @@ public class GameTests : SceneTest
         Run(0.5f);
         Assert.InRange(int.Parse(d.xp_label.text), 40, 80);
         Run(1.5f);
+        Assert.Equal("120", d.xp_label.text);
+        // A further hit on the dead player does not run the death again.
+        g.player.TakeDamage(10);
+        Engine.Step(Frame);
         Assert.Equal("120", d.xp_label.text);
         Assert.True(Press(d.double_up_button.transform));
         Assert.Equal(120, g.main.total_xp);
@@ -383,6 +392,18 @@ public class GameTests : SceneTest
         Run(1);
         Assert.DoesNotContain(10, Backpack);
         Assert.False(button.activeSelf);
+        // Dropped and picked up again at once: the button stays.
+        Press(Program.Ui("BackpackButton"));
+        Tap("Map");
+        Run(1);
+        Press(Program.Ui("BackpackButton"));
+        Press(g.backpack.slots[Backpack.IndexOf(10)].icon);
+        Press(g.backpack.action_button1);
+        Press(Program.Ui("BackpackButton"));
+        Tap("Map");
+        Run(1);
+        Assert.Contains(10, Backpack);
+        Assert.True(button.activeSelf);
     }
 
     [Fact]
@@ -541,6 +562,12 @@ public class GameTests : SceneTest
         Assert.Equal(0, wolf.current_hp);
         Run(2.5f);
         Assert.True(rocket == null);
+        // A wolf to the side: the rocket flies along its facing to it.
+        Enemy side = Object.FindObjectOfType<EnemyController>().CreateEnemy(1, g.player.transform.position + new Vector3(15, 0, 0));
+        side.BehaviourActivated = false;
+        Program.Shot("rocket");
+        Run(1);
+        Assert.Equal(0, side.current_hp);
         Assert.Null(Program.Shot("simple"));
     }
 
@@ -554,9 +581,12 @@ public class GameTests : SceneTest
         Run(1);
         Assert.Equal("Highlight", tree.sharedMaterials[0].name);
         Assert.InRange(tree.sharedMaterials[0].GetFloat("_Outline"), 0.005f, 0.009f);
+        Material copy = tree.sharedMaterials[0];
         Object.Destroy(outline);
         Engine.Step(Frame);
         Assert.Equal("Tree", tree.sharedMaterials[0].name);
+        Engine.Step(Frame);
+        Assert.True(copy == null);
         Transform craft = Program.Ui("CraftButton");
         var bubble = craft.gameObject.AddComponent<BubbleHighlight>();
         bubble.Draw();
@@ -619,7 +649,7 @@ public class GameTests : SceneTest
         Assert.Equal(0.5f, m.blocker.shadow.color.a, 3);
         Assert.Equal(Vector3.one, m.blocker.window.localScale);
         Press(m.blocker.window.Find("Close"));
-        Run(0.1f);
+        Run(0.6f);
         Assert.False(m.blocker.gameObject.activeSelf);
         Transform padlock = m.menu.islands[1].transform.Find("Lock");
         Assert.InRange(padlock.localPosition.y, 10, 25);

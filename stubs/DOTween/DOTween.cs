@@ -129,6 +129,12 @@ namespace DG.Tweening
             return t;
         }
 
+        /// <summary>Drops every tween on the target without completing it; returns how many.</summary>
+        internal static int Kill(UnityEngine.Object target)
+        {
+            return tweens.RemoveAll(t => t.target == target);
+        }
+
         internal static void Update()
         {
             float dt = Time.deltaTime;
@@ -165,6 +171,11 @@ namespace DG.Tweening
 
     public static class DOTweenShortcuts
     {
+        public static int DOKill(this Component target)
+        {
+            return DOTween.Kill(target);
+        }
+
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = target.localScale;

@@ -17,6 +17,7 @@ namespace UnityEngine
 
     public enum Space
     {
+        World,
         Self
     }
 
