@@ -1,7 +1,7 @@
 // Stand-in for DOTween (namespace DG.Tweening): a small tween engine with the shortcuts the game
 // calls. Tweens take their start value when created, begin moving on the next frame, advance by
 // Time.deltaTime from a hidden "[DOTween]" object's Update, and are dropped silently when their
-// target is destroyed.
+// target is destroyed or DOKill is called on it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
