@@ -66,9 +66,9 @@ public class BulletController : MonoBehaviour
     }
     public BaseBullet GetBullet(TypeWeapon tp, Transform newparent)
     {
-        System.Type attr = GetClassBullet(tp);
+        System.Type bullettype = GetClassBullet(tp);
         BaseBullet bullet = null;
-        if(Equals(attr,typeof(SimpleBullet)))
+        if(Equals(bullettype,typeof(SimpleBullet)))
         {
             // An empty pool grows by a whole batch of the configured count.
             if(SimpleBullets.Count==0)
@@ -80,7 +80,7 @@ public class BulletController : MonoBehaviour
             bullet = SimpleBullets[0];
             SimpleBullets.RemoveAt(0);
         }
-        else if(Equals(attr,typeof(ShotgunBullet)))
+        else if(Equals(bullettype,typeof(ShotgunBullet)))
         {
             if(ShotgunBullets.Count==0)
             {
@@ -89,7 +89,7 @@ public class BulletController : MonoBehaviour
             bullet = ShotgunBullets[0];
             ShotgunBullets.RemoveAt(0);
         }
-        else if (Equals(attr, typeof(RocketBullet)))
+        else if (Equals(bullettype, typeof(RocketBullet)))
         {
             // Rockets bypass the pool and activeBullets, so WeaponChanged does not end them.
             var rocket = GameObject.Instantiate(RocketBulletPrefab).GetComponent<BaseBullet>();

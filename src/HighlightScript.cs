@@ -10,7 +10,7 @@ public class HighlightScript : MonoBehaviour
 	/// <summary>
 	/// Outline values are kept in thousandths: min_value 5 becomes an _Outline of 0.005.
 	/// </summary>
-	private const float							CONCTANT_NUMBER = 1000;
+	private const float							OUTLINE_DIVIDER = 1000;
 	private static Shader						_highlight;
 
 	private Dictionary<Renderer,Material[]>		base_material;
@@ -59,7 +59,7 @@ public class HighlightScript : MonoBehaviour
 				mat.shader = _highlight;
 				mat.name = "Highlight";
 				mat.SetColor("_OutlineColor", my_color);
-				mat.SetFloat("_Outline", min_value / CONCTANT_NUMBER);
+				mat.SetFloat("_Outline", min_value / OUTLINE_DIVIDER);
 				// Each outline is multiplied by the smallest axis of the renderer's world scale,
 				// so one pulse looks alike across differently scaled objects.
 				new_materials_and_scale.Add(new KeyValuePair<Material, float>(mat, Mathf.Min(one.transform.lossyScale.x,one.transform.lossyScale.y,one.transform.lossyScale.z)));
@@ -87,7 +87,7 @@ public class HighlightScript : MonoBehaviour
 				mat.shader = _highlight;
 				mat.name = "Highlight";
 				mat.SetColor("_OutlineColor", my_color);
-				mat.SetFloat("_Outline", min_value / CONCTANT_NUMBER);
+				mat.SetFloat("_Outline", min_value / OUTLINE_DIVIDER);
 				new_materials_and_scale.Add(new KeyValuePair<Material, float>(mat,Mathf.Min(one.transform.lossyScale.x,one.transform.lossyScale.y,one.transform.lossyScale.z)));
 				new_materials.Add(mat);
 			}
@@ -124,7 +124,7 @@ public class HighlightScript : MonoBehaviour
 		
 		// Pulses the outline between min_value and max_value thousandths; with defaults 5..9 it
 		// runs 0.005 to 0.009, and anti_speed slows it down.
-		float	sine = Mathf.PingPong(Time.time / anti_speed, (max_value - min_value) / CONCTANT_NUMBER) + min_value / CONCTANT_NUMBER;
+		float	sine = Mathf.PingPong(Time.time / anti_speed, (max_value - min_value) / OUTLINE_DIVIDER) + min_value / OUTLINE_DIVIDER;
 		foreach(var one in new_materials_and_scale)
 		{
 			one.Key.SetFloat("_Outline", sine * one.Value);
