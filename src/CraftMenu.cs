@@ -48,7 +48,7 @@ public class CraftMenu : OwerlayWindow {
 			active_cards.Add(craft_cards[i]);
 		}
 		// Height counts a spacing for every card, one more than the gaps between them.
-		parent.sizeDelta = new Vector2(parent.sizeDelta.x, cell_height * craft_recipes.Length + (craft_recipes.Length) * parent.gameObject.GetComponent<VerticalLayoutGroup>().spacing);
+		parent.sizeDelta = new Vector2(parent.sizeDelta.x, cell_height * craft_recipes.Length + craft_recipes.Length * parent.gameObject.GetComponent<VerticalLayoutGroup>().spacing);
 		// Assumes craft_cards has at least as many entries as there are recipes.
 		for(int i = craft_recipes.Length; i < craft_cards.Count; i++)
 			craft_cards[i].gameObject.SetActive(false);

@@ -63,7 +63,7 @@ public class LootableContainer : Container, IMenuWithOptionalButtons {
 		if(!player_container.Add(selected_slot.io)) {
 			MessageQueue.Add(new Message("Inventory full"));
 			return;
-		};
+		}
 		// A firearm taken for the first time brings its IncludeAmmo count, as in ActionGetAll.
 		if(selected_slot.io >= 62 && selected_slot.io <= 68 && ovner.only_get)
 			MainController.Instance.player.backpack.Ammo[selected_slot.io] += IOCollection.Instance.Collection[selected_slot.io - 1].GetComponent<IncludeAmmo>().Count;
@@ -81,7 +81,7 @@ public class LootableContainer : Container, IMenuWithOptionalButtons {
 		// changed while it is being iterated.
 		foreach(int id in container)
 		{
-			if((id >= 62 && id <= 68))
+			if(id >= 62 && id <= 68)
 			{
 				if(player_container.Contains(id) || MainController.Instance.player.EquipedItem.ID == id)
 				{

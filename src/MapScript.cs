@@ -100,7 +100,7 @@ public class MapScript : MonoBehaviour
 
 		Debug.Log(x + " " + z + " " + map_bounds);
 
-		((image.transform) as RectTransform).anchoredPosition = new Vector2(x * map_bounds.x - map_bounds.x / 2, z * map_bounds.y - map_bounds.y / 2);
+		(image.transform as RectTransform).anchoredPosition = new Vector2(x * map_bounds.x - map_bounds.x / 2, z * map_bounds.y - map_bounds.y / 2);
 
 		shown_objects.Add(image);
 	}

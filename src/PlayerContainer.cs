@@ -95,7 +95,7 @@ public class PlayerContainer : Container, IMenuWithOptionalButtons
         // hear of the change, then re-sorts the slots.
         HideButtons();
         Remove(io_id);
-        InteractableObject io = IOCollection.Build(io_id, owner.position);
+        IOCollection.Build(io_id, owner.position);
         Sort();
     }
     private void ActionEqip(int io_id)

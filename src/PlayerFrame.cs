@@ -101,7 +101,7 @@ public class PlayerFrame : MonoBehaviour
     {
         xp = set_xp;
         // Fill is the share of the current threshold, e.g. 30 of 120 gives 0.25.
-        xp_slider.fillAmount = (float)xp / (float)CurrentLvlXPTrashold;
+        xp_slider.fillAmount = (float)xp / CurrentLvlXPTrashold;
     }
 
     private void SetLvl(int set_lvl)

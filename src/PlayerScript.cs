@@ -178,8 +178,7 @@ public class PlayerScript : MonoBehaviour, IDamagable
                 if (!backpack.Add(equiped_item.ID))
                     return;
 
-                GameObject tools = equiped_item.gameObject;
-                Destroy(tools.gameObject);
+                Destroy(equiped_item.gameObject);
 
                 equiped_item.is_selectable = true;
             }
@@ -374,7 +373,7 @@ public class PlayerScript : MonoBehaviour, IDamagable
         IDamagable enemy = target_enemy;
 
         // Firearms skip the Attack trigger; Fight plays the Fishing trigger for them instead.
-        if ((equiped_item.ID < 62 || equiped_item.ID > 68))
+        if (equiped_item.ID < 62 || equiped_item.ID > 68)
             anim.SetTrigger("Attack");
 
         Action action = () =>

@@ -25,6 +25,6 @@ public class PopupWindow : MonoBehaviour
         shadow.DOFade(0.0f, 0.5f);
         // The window shrinks to nothing with the fade, and the object is deactivated from the
         // tween's completion callback.
-        Tweener t = window.DOScale(Vector3.zero, 0.5f).OnComplete((() => { gameObject.SetActive(false); }));
+        window.DOScale(Vector3.zero, 0.5f).OnComplete(() => { gameObject.SetActive(false); });
     }
 }

@@ -31,7 +31,7 @@ public class RadiationController : MonoBehaviour
             timewait = Time.time;
             foreach (var item in Radiationsources)
             {
-                item.gameObject.SetActive(Vector3.Distance(player.transform.position, item.transform.position) < maxRadius ? true : false);
+                item.gameObject.SetActive(Vector3.Distance(player.transform.position, item.transform.position) < maxRadius);
             }
         }
     }

@@ -33,7 +33,7 @@ public class RocketProjective : Projective
             foreach (var v in sph)
             {
                 // текущий урон снижен кол-вом метров между попавшем объектам и местом взрыва ( на 10 метров урон равен 0 )
-                float current_damage = damage - Mathf.Clamp01((Vector3.Distance(v.transform.position, transform.position + transform.forward * 2f) / 10f)) * damage;
+                float current_damage = damage - Mathf.Clamp01(Vector3.Distance(v.transform.position, transform.position + transform.forward * 2f) / 10f) * damage;
 
                 // Every hit passed the Enemy tag filter, so it is assumed to carry an Enemy
                 // component.
@@ -48,7 +48,7 @@ public class RocketProjective : Projective
 
                     if (d is Enemy)
                     {
-                        MainController.Instance.AddXP(((d) as Enemy).xp);
+                        MainController.Instance.AddXP((d as Enemy).xp);
                         MainController.Instance.player.OnKillEventCall(d as Enemy);
                     }
                 }

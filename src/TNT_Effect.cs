@@ -51,7 +51,6 @@ public class TNT_Effect : MonoBehaviour
         effect.transform.position = transform.position;
         // Cleared before dealing damage so that Update cannot set off a second blast.
         exploding = false;
-        Collider col = GetComponent<Collider>();
 
         Collider[] c = Physics.OverlapSphere(transform.position, radius);
 

@@ -48,7 +48,7 @@ public class TreeLoader : MonoBehaviour
 		{
 			// Destroy is deferred until the end of the frame, so these objects still exist while
 			// the events are set up below.
-			Destroy(to_remove_on_delegate[i].gameObject);
+			Destroy(to_remove_on_delegate[i]);
 		}
 		#endregion
 

@@ -52,15 +52,15 @@ public class VJoystick : MonoBehaviour,IPointerDownHandler, IPointerUpHandler, I
         var newPos = Vector3.zero;
         // The pointer's offset from the base, in canvas units, is truncated to int and clamped per
         // axis. The stick therefore moves within a square, not a circle.
-        int delta = (int)((eventData.position.x  * k - m_StartPosBackStick.x));
+        int delta = (int)(eventData.position.x * k - m_StartPosBackStick.x);
         delta = Mathf.Clamp(delta, -MovementRange, MovementRange);
         newPos.x = delta;
 
-        delta = (int)((eventData.position.y  * k - m_StartPosBackStick.y));
+        delta = (int)(eventData.position.y * k - m_StartPosBackStick.y);
         delta = Mathf.Clamp(delta, -MovementRange, MovementRange);
         newPos.y = delta;
 
-        stickRect.localPosition = new Vector3(m_StartPosStick.x + newPos.x, m_StartPosStick.y + newPos.y, m_StartPosStick.z + newPos.z); ;
+        stickRect.localPosition = new Vector3(m_StartPosStick.x + newPos.x, m_StartPosStick.y + newPos.y, m_StartPosStick.z + newPos.z);
         UpdateVirtualAxes(stickRect.localPosition);
     }
 

@@ -33,15 +33,13 @@ namespace Tutorial
             {
                 state.OnStateCompleted += NextStateWithMessage;
 
-                TutorialState k = state;
-                // k captures this loop's state so each progress handler updates its own message.
-                // The message shows the remaining count by replacing the max_count text with the
-                // current count, so this only works while the message contains max_count as
-                // written.
+                // Each progress handler updates its own state's message. The message shows the
+                // remaining count by replacing the max_count text with the current count, so this
+                // only works while the message contains max_count as written.
                 state.OnProgress += () => {
                     messager.AddAction(() => {
-                        if(k.message.Contains(k.max_count.ToString()))
-                            messager.SwapText(k.message.Replace(k.max_count.ToString(), k.count.ToString()));
+                        if(state.message.Contains(state.max_count.ToString()))
+                            messager.SwapText(state.message.Replace(state.max_count.ToString(), state.count.ToString()));
                     });
                 };
             }
