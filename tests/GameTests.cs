@@ -1,4 +1,4 @@
-// One test per job of the game scene (JOBS.md 1 to 25) and of the editor tools (28 to 30).
+// One test per thing the game scene does for the player, and per editor tool.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -11,7 +11,7 @@ using Xunit;
 public class GameTests : SceneTest
 {
     [Fact]
-    public void Job01_StartGame()
+    public void StartGame()
     {
         PlayerPrefs.SetInt("XPOnStart", 130);
         Game();
@@ -33,7 +33,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job02_Walk()
+    public void Walk()
     {
         Game();
         var target = new Vector3(4, 0, -1);
@@ -51,7 +51,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job03_Backpack()
+    public void BackpackActions()
     {
         Game();
         PlayerContainer bp = g.backpack;
@@ -84,7 +84,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job04_Craft()
+    public void Craft()
     {
         Game();
         g.backpack.Add(new[] { 1, 1, 2 });
@@ -111,7 +111,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job05_PickUpAndGather()
+    public void PickUpAndGather()
     {
         Game();
         var gathered = new System.Collections.Generic.List<int>();
@@ -140,7 +140,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job06_Loot()
+    public void Looting()
     {
         Game();
         LootableContainer l = g.loot;
@@ -161,7 +161,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job07_Fight()
+    public void Fight()
     {
         Game();
         var kills = new System.Collections.Generic.List<int>();
@@ -186,7 +186,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job08_HungerAndHealth()
+    public void HungerAndHealth()
     {
         Game();
         Stat hunger = g.player.hunger, hp = g.player.hp;
@@ -213,7 +213,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job09_XpAndLevels()
+    public void XpAndLevels()
     {
         Game();
         PlayerFrame f = g.main.player_frame;
@@ -235,7 +235,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job10_Death()
+    public void Death()
     {
         Game();
         g.main.AddXP(120);
@@ -263,7 +263,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job11_DayAndNight()
+    public void DayAndNight()
     {
         Game();
         TimeController t = g.main.time_controller;
@@ -283,7 +283,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job12_Weather()
+    public void Weather()
     {
         Game();
         WeatherController w = g.main.weather_controller;
@@ -313,7 +313,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job13_Tutorial()
+    public void TutorialSteps()
     {
         Game();
         TutorialMessage t = g.main.tutorial.messager;
@@ -347,7 +347,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job14_Messages()
+    public void Messages()
     {
         Game();
         MessageQueue q = Msg;
@@ -367,7 +367,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job15_Map()
+    public void MapButtonAndMap()
     {
         Game();
         GameObject button = g.map.map_button.gameObject;
@@ -407,7 +407,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job16_Radiation()
+    public void Radiation()
     {
         Game();
         RadiationSource source = g.radiation;
@@ -422,7 +422,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job17_Camera()
+    public void CameraPinchZoom()
     {
         Game();
         CameraZoom zoom = g.zoom;
@@ -443,7 +443,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job18_Joystick()
+    public void Joystick()
     {
         Game();
         var centre = new Vector2(300, 300);
@@ -459,7 +459,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job19_Explosives()
+    public void Explosives()
     {
         Game();
         InteractableObject tnt = IOCollection.Build(14, new Vector3(5, 0, -5));
@@ -490,7 +490,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job20_TreesKeptFelled()
+    public void TreesKeptFelled()
     {
         Game();
         InteractableObject tree = Find("Tree");
@@ -508,7 +508,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job21_GardenBed()
+    public void GardenBedGrows()
     {
         Game();
         Run(30.2f);
@@ -523,7 +523,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job22_EnemySpawn()
+    public void EnemySpawn()
     {
         Game();
         Enemy wolf = Assert.Single(Object.FindObjectsOfType<Enemy>());
@@ -537,7 +537,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job23_Bullets()
+    public void Bullets()
     {
         Game();
         Enemy wolf = Object.FindObjectOfType<Enemy>();
@@ -572,7 +572,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job24_Highlights()
+    public void Highlights()
     {
         Game();
         Renderer tree = Find("Tree").GetComponent<Renderer>();
@@ -615,7 +615,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job25_UiAnimations()
+    public void UiAnimations()
     {
         Game();
         MusicByAnimation music = g.music;
@@ -657,7 +657,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job28_ContentBrush()
+    public void ContentBrushSeeds()
     {
         Game();
         ContentBrush brush = g.brush;
@@ -680,7 +680,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job29_RoadScript()
+    public void RoadTapWalks()
     {
         Game();
         Program.GroundTap(-4, -2, true);
@@ -689,7 +689,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Job30_TestInterfaceNull()
+    public void InterfaceNullCheck()
     {
         Game();
         var output = new StringWriter();

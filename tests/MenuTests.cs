@@ -1,4 +1,4 @@
-// One test per job of the menu scene (JOBS.md 26 and 27).
+// One test per thing the menu scene does for the player.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -8,7 +8,7 @@ using Xunit;
 public class MenuTests : SceneTest
 {
     [Fact]
-    public void Job26_Language()
+    public void LanguageChoice()
     {
         Menu();
         LanguageSelector l = m.language;
@@ -30,7 +30,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void Job27_Islands()
+    public void Islands()
     {
         PlayerPrefs.SetInt("XPOnStart", 100);
         Menu();

@@ -1,4 +1,4 @@
-// The rules, branches and error paths the jobs rest on, through the scene as the player meets them.
+// The rules, branches and error paths the game rests on, through the scene as the player meets them.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
