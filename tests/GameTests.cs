@@ -434,7 +434,7 @@ public class GameTests : SceneTest
         Assert.Equal(20, zoom.transform.position.y, 3);
         for (int i = 0; i <= 5; i++)
         {
-            Input.touches = new[] { new Touch { position = new Vector2(860 - 50 * i, 540) }, new Touch { fingerId = 1, position = new Vector2(1060 + 50 * i, 540) } };
+            Input.touches = new[] { new Touch { position = new Vector2(860 - 50 * i, 540) }, new Touch { position = new Vector2(1060 + 50 * i, 540) } };
             Engine.Step(Frame);
         }
         Input.touches = null;
